@@ -1,0 +1,116 @@
+using System;
+using System.Security.Cryptography;
+using System.Runtime.CompilerServices;
+using System.Reflection;
+namespace k6i0ZFvawxYbQ2OCqm
+{
+    /// <summary>
+    /// Fills every field of a chosen type with a delegate to a method found by metadata token.
+    /// </summary>
+    internal class DelegateBinder
+    {
+        internal delegate void ResolverCallback(object o);
+
+        internal static object TargetModule;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void BindDelegateFields(int typemdt)
+        {
+            // 33554432 is 0x02000000, the TypeDef table tag, so typemdt is a row number; for
+            // example, 5 gives 0x02000005.
+            Type type = DelegateBinder.ResolveType2(DelegateBinder.TargetModule, 33554432 + typemdt);
+            FieldInfo[] fields = type.GetFields();
+            for (int index = 0; index < fields.Length; index++)
+            {
+                FieldInfo field = fields[index];
+                // Each field's token (0x04 table) plus 0x06000000 gives a MethodDef token, so
+                // field row n binds to method row n.
+                MethodInfo methodInfo = (MethodInfo)DelegateBinder.ResolveMethodByToken(DelegateBinder.TargetModule, DelegateBinder.GetMetadataToken((object)field) + 100663296);
+                // The delegate type is the declaring type itself, and the null target means only
+                // static fields are set.
+                DelegateBinder.SetFieldValue((object)field, (object)null, (MulticastDelegate)DelegateBinder.CreateDelegateFrom(type, (object)methodInfo));
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DelegateBinder()
+        {
+            DelegateBinder.EnsureInitialized();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static DelegateBinder()
+        {
+            DelegateBinder.EnsureInitialized();
+            // Token 33554444 is TypeDef row 12; its assembly's manifest module must be resolved
+            // before BindDelegateFields runs.
+            DelegateBinder.TargetModule = DelegateBinder.GetManifestModule(DelegateBinder.TypeFromHandle(DelegateBinder.GetTypeHandleByToken(33554444)).Assembly);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static Type ResolveType2(object o, int y)
+        {
+            return ((Module) o).ResolveType(y);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static int GetMetadataToken(object o)
+        {
+            return ((MemberInfo) o).MetadataToken;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static object ResolveMethodByToken(object o, int y)
+        {
+            return (object) ((Module) o).ResolveMethod(y);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static object CreateDelegateFrom(Type o, object y)
+        {
+            return (object) Delegate.CreateDelegate(o, (MethodInfo) y);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void SetFieldValue(object o, object y, object z)
+        {
+            ((FieldInfo)o).SetValue(y, z);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static bool AlwaysTrue()
+        {
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static bool AlwaysFalse()
+        {
+            return false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void EnsureInitialized()
+        {
+            App.Bootstrap.Startup.Warmup();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static RuntimeTypeHandle GetTypeHandleByToken(int token)
+        {
+            return App.Reflection.ModuleResolver.GetTypeHandleFromToken(token);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static Type TypeFromHandle(RuntimeTypeHandle o)
+        {
+            return Type.GetTypeFromHandle(o);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static object GetManifestModule(object o)
+        {
+            return (object) ((Assembly) o).ManifestModule;
+        }
+    }
+}

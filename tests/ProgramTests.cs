@@ -118,7 +118,7 @@ public class ProgramTests : IDisposable
     [Fact]
     public void DelegateBinderResolvesTheProgramModule()
     {
-        RuntimeHelpers.RunClassConstructor(typeof(k6i0ZFvawxYbQ2OCqm.DelegateBinder).TypeHandle);
-        Assert.Same(typeof(ProgramEntry).Module, k6i0ZFvawxYbQ2OCqm.DelegateBinder.TargetModule);
+        RuntimeHelpers.RunClassConstructor(typeof(App.Reflection.DelegateBinder).TypeHandle);
+        Assert.Same(typeof(ProgramEntry).Module, App.Reflection.DelegateBinder.TargetModule);
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
 using System.Reflection;
-namespace k6i0ZFvawxYbQ2OCqm
+namespace App.Reflection
 {
     /// <summary>
     /// Fills every field of a chosen type with a delegate to a method found by metadata token.
@@ -18,7 +18,7 @@ namespace k6i0ZFvawxYbQ2OCqm
         {
             // 33554432 is 0x02000000, the TypeDef table tag, so typemdt is a row number; for
             // example, 5 gives 0x02000005.
-            Type type = DelegateBinder.ResolveType2(DelegateBinder.TargetModule, 33554432 + typemdt);
+            Type type = DelegateBinder.ResolveType(DelegateBinder.TargetModule, 33554432 + typemdt);
             FieldInfo[] fields = type.GetFields();
             for (int index = 0; index < fields.Length; index++)
             {
@@ -48,7 +48,7 @@ namespace k6i0ZFvawxYbQ2OCqm
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static Type ResolveType2(object o, int y)
+        internal static Type ResolveType(object o, int y)
         {
             return ((Module) o).ResolveType(y);
         }

@@ -12,7 +12,7 @@ namespace App.Bootstrap
             if (warmedUp)
                 return;
             warmedUp = true;
-            qYrCGIXALqT3wqFpKe.AppBootstrap.kLjw4iIsCLsZtxc4lksN0j();
+            AppBootstrap.Initialize();
         }
     }
 }

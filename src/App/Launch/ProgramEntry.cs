@@ -18,7 +18,7 @@ namespace App.Launch
             OCR3_4.Form1 mainForm = default;
             // This bootstrap call also runs from the static constructor, so it must tolerate being
             // called more than once.
-            qYrCGIXALqT3wqFpKe.AppBootstrap.kLjw4iIsCLsZtxc4lksN0j();
+            App.Bootstrap.AppBootstrap.Initialize();
             try
             {
                 // The current process is passed in so that its own Id can be excluded from the
@@ -99,7 +99,7 @@ namespace App.Launch
         static ProgramEntry()
         {
             // The bootstrap runs on first use of this class, before Main.
-            InitializeSettings();
+            RunBootstrap();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -187,9 +187,9 @@ namespace App.Launch
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void InitializeSettings()
+        internal static void RunBootstrap()
         {
-            qYrCGIXALqT3wqFpKe.AppBootstrap.kLjw4iIsCLsZtxc4lksN0j();
+            App.Bootstrap.AppBootstrap.Initialize();
         }
     }
 }

@@ -115,75 +115,75 @@ namespace App.Launch
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetProcessName(object o)
+        internal static object GetProcessName(object process)
         {
-            return (object) ((Process) o).ProcessName;
+            return ((Process) process).ProcessName;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object ToLowerText(object o)
+        internal static object ToLowerText(object text)
         {
-            return (object) ((string) o).ToLower();
+            return ((string) text).ToLower();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object LookupString(int o)
+        internal static object LookupString(int index)
         {
-            return (object) Messages.Strings.GHZBlJlAb(o);
+            return Messages.Strings.GHZBlJlAb(index);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static bool EndsWithText(object o, object y)
+        internal static bool EndsWithText(object text, object suffix)
         {
-            return ((string) o).EndsWith((string) y);
+            return ((string) text).EndsWith((string) suffix);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static int GetStringLength(object o)
+        internal static int GetStringLength(object text)
         {
-            return ((string) o).Length;
+            return ((string) text).Length;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object SubstringOf(object o, int y, int z)
+        internal static object SubstringOf(object text, int startIndex, int length)
         {
-            return (object) ((string) o).Substring(y, z);
+            return ((string) text).Substring(startIndex, length);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetAllProcesses()
         {
-            return (object) Process.GetProcesses();
+            return Process.GetProcesses();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetStartInfo(object o)
+        internal static object GetStartInfo(object process)
         {
-            return (object) ((Process) o).StartInfo;
+            return ((Process) process).StartInfo;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static bool AreStringsEqual(object o, object y)
+        internal static bool AreStringsEqual(object left, object right)
         {
-            return (string) o == (string) y;
+            return (string) left == (string) right;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static int GetProcessId(object o)
+        internal static int GetProcessId(object process)
         {
-            return ((Process) o).Id;
+            return ((Process) process).Id;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void KillProcess(object o)
+        internal static void KillProcess(object process)
         {
-            ((Process) o).Kill();
+            ((Process) process).Kill();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void DisposeComponent(object o)
+        internal static void DisposeComponent(object component)
         {
-            ((Component) o).Dispose();
+            ((Component) component).Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -14,11 +14,11 @@ namespace App.Reflection
         internal static object TargetModule;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void BindDelegateFields(int typemdt)
+        internal static void BindDelegateFields(int typeRow)
         {
-            // 33554432 is 0x02000000, the TypeDef table tag, so typemdt is a row number; for
+            // 33554432 is 0x02000000, the TypeDef table tag, so typeRow is a row number; for
             // example, 5 gives 0x02000005.
-            Type type = DelegateBinder.ResolveType(DelegateBinder.TargetModule, 33554432 + typemdt);
+            Type type = DelegateBinder.ResolveType(DelegateBinder.TargetModule, 33554432 + typeRow);
             FieldInfo[] fields = type.GetFields();
             for (int index = 0; index < fields.Length; index++)
             {
@@ -48,33 +48,33 @@ namespace App.Reflection
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static Type ResolveType(object o, int y)
+        internal static Type ResolveType(object module, int token)
         {
-            return ((Module) o).ResolveType(y);
+            return ((Module) module).ResolveType(token);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static int GetMetadataToken(object o)
+        internal static int GetMetadataToken(object member)
         {
-            return ((MemberInfo) o).MetadataToken;
+            return ((MemberInfo) member).MetadataToken;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object ResolveMethodByToken(object o, int y)
+        internal static object ResolveMethodByToken(object module, int token)
         {
-            return (object) ((Module) o).ResolveMethod(y);
+            return ((Module) module).ResolveMethod(token);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object CreateDelegateFrom(Type o, object y)
+        internal static object CreateDelegateFrom(Type delegateType, object method)
         {
-            return (object) Delegate.CreateDelegate(o, (MethodInfo) y);
+            return Delegate.CreateDelegate(delegateType, (MethodInfo) method);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void SetFieldValue(object o, object y, object z)
+        internal static void SetFieldValue(object field, object target, object value)
         {
-            ((FieldInfo)o).SetValue(y, z);
+            ((FieldInfo)field).SetValue(target, value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -102,15 +102,15 @@ namespace App.Reflection
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static Type TypeFromHandle(RuntimeTypeHandle o)
+        internal static Type TypeFromHandle(RuntimeTypeHandle handle)
         {
-            return Type.GetTypeFromHandle(o);
+            return Type.GetTypeFromHandle(handle);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetManifestModule(object o)
+        internal static object GetManifestModule(object assembly)
         {
-            return (object) ((Assembly) o).ManifestModule;
+            return ((Assembly) assembly).ManifestModule;
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Diagnostics;
@@ -15,7 +14,6 @@ namespace App.Launch
         [MethodImpl(MethodImplOptions.NoInlining), STAThread]
         private static void Main(string[] args)
         {
-            OCR3_4.Form1 mainForm = default;
             // This bootstrap call also runs from the static constructor, so it must tolerate being
             // called more than once.
             App.Bootstrap.AppBootstrap.Initialize();
@@ -23,10 +21,9 @@ namespace App.Launch
             {
                 // The current process is passed in so that its own Id can be excluded from the
                 // kill loop.
-                Process currentProcess = Process.GetCurrentProcess();
                 // This runs before the settings load and before the form exists, so another copy
                 // is ended before this one touches shared settings.
-                CloseOtherInstances((object)currentProcess);
+                CloseOtherInstances(Process.GetCurrentProcess());
                 GlobalParams.GlobalStatic.AppStartFile = Application.ExecutablePath;
                 GlobalParams.GlobalStatic.AppData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                 // IsSave is cleared before InitalParm so the load begins from a known save flag.
@@ -37,11 +34,11 @@ namespace App.Launch
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
                 App.Bootstrap.Startup.Warmup();
-                mainForm = new OCR3_4.Form1();
+                OCR3_4.Form1 mainForm = new OCR3_4.Form1();
                 OCR340Library.LogFile.WriteLog(Messages.Strings.GHZBlJlAb(154));
                 // This blocks until the main form closes; an exception that reaches here goes to
                 // the log below and the process then exits.
-                Application.Run((Form)mainForm);
+                Application.Run(mainForm);
             }
             catch (Exception ex)
             {

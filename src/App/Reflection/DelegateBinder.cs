@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
 using System.Reflection;
 namespace App.Reflection
@@ -25,10 +24,10 @@ namespace App.Reflection
                 FieldInfo field = fields[index];
                 // Each field's token (0x04 table) plus 0x06000000 gives a MethodDef token, so
                 // field row n binds to method row n.
-                MethodInfo methodInfo = (MethodInfo)DelegateBinder.ResolveMethodByToken(DelegateBinder.TargetModule, DelegateBinder.GetMetadataToken((object)field) + 100663296);
+                MethodInfo methodInfo = (MethodInfo)DelegateBinder.ResolveMethodByToken(DelegateBinder.TargetModule, DelegateBinder.GetMetadataToken(field) + 100663296);
                 // The delegate type is the declaring type itself, and the null target means only
                 // static fields are set.
-                DelegateBinder.SetFieldValue((object)field, (object)null, (MulticastDelegate)DelegateBinder.CreateDelegateFrom(type, (object)methodInfo));
+                DelegateBinder.SetFieldValue(field, null, DelegateBinder.CreateDelegateFrom(type, methodInfo));
             }
         }
 
